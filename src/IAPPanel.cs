@@ -99,6 +99,7 @@ public class IAPPanel : MonoBehaviour {
         ExtremeLoveTitle.color = new Color(ExtremeLoveTitle.color.r, ExtremeLoveTitle.color.g, ExtremeLoveTitle.color.b, 0);
         GreatLoveTitle.color = new Color(GreatLoveTitle.color.r, GreatLoveTitle.color.g, GreatLoveTitle.color.b, 0);
         GenerousLoveTitle.color = new Color(GenerousLoveTitle.color.r, GenerousLoveTitle.color.g, GenerousLoveTitle.color.b, 0);
+        NoTitle.color = new Color(NoTitle.color.r, NoTitle.color.g, NoTitle.color.b, 0);
 
 
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NothingLogic : MonoBehaviour
+{
+    public void ContinueFromIAPPanel()
+    {
+        GetComponent<GameLevel>().ShowDialogue("nothing_after_support");
+    }
+}
