@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,13 +58,19 @@ public class CreditsPanel : MonoBehaviour
             SocialMediaButton.onClick.AddListener(delegate
             {
                 GameplayManager.Instance.VibrateDeviceMedium();
-                var startTime = Time.timeSinceLevelLoad;
+                var startTime = Time.realtimeSinceStartup;
                 Application.OpenURL("instagram://user?username=examplestudio");
-                // If the app URL switched away from the game, timeSinceLevelLoad has advanced by
-                // more than a second on return; if it returned quickly, treat the app as missing
-                // and open the web page instead.
-                if (Time.timeSinceLevelLoad - startTime <= 1)
-                    Application.OpenURL("https://www.instagram.com/examplestudio/");
+                StartCoroutine(OpenWebPageIfAppMissing());
+
+                // If the app URL switched away from the game, the next frame runs only on return,
+                // more than a second of real time later; if it came quickly, treat the app as
+                // missing and open the web page instead.
+                IEnumerator OpenWebPageIfAppMissing()
+                {
+                    yield return null;
+                    if (Time.realtimeSinceStartup - startTime <= 1)
+                        Application.OpenURL("https://www.instagram.com/examplestudio/");
+                }
             });
         }
 
@@ -74,14 +81,17 @@ public class CreditsPanel : MonoBehaviour
         _canClose = canClose;
         SpecialThanksText.text = _original_specialThanksText;
 
-        // Alpha is zeroed before the panel activates so nothing flashes at full opacity before the
+        // Fades left from a hide are killed, so their completion can't hide the panel again, and
+        // alpha is zeroed before the panel activates so nothing flashes at full opacity before the
         // fade-in starts.
         Images.ForEach(image =>
         {
+            image.DOKill();
             image.color = new Color(image.color.r, image.color.g, image.color.b, 0);
         });
         Texts.ForEach(text =>
         {
+            text.DOKill();
             text.color = new Color(text.color.r, text.color.g, text.color.b, 0);
         });
 

@@ -273,6 +273,9 @@ public class IAPPanel : MonoBehaviour {
         ExtremeLoveTitle.color = new Color(ExtremeLoveTitle.color.r, ExtremeLoveTitle.color.g, ExtremeLoveTitle.color.b, 0);
         GreatLoveTitle.color = new Color(GreatLoveTitle.color.r, GreatLoveTitle.color.g, GreatLoveTitle.color.b, 0);
         GenerousLoveTitle.color = new Color(GenerousLoveTitle.color.r, GenerousLoveTitle.color.g, GenerousLoveTitle.color.b, 0);
+        // The fade-out of a hide still under way would hide the panel again and run its callback.
+        NoTitle.DOKill();
+        NoTitle.color = new Color(NoTitle.color.r, NoTitle.color.g, NoTitle.color.b, 0);
         
         ExtremeLovePrice.color = new Color(ExtremeLovePrice.color.r, ExtremeLovePrice.color.g, ExtremeLovePrice.color.b, 0);
         GreatLovePrice.color = new Color(GreatLovePrice.color.r, GreatLovePrice.color.g, GreatLovePrice.color.b, 0);

@@ -1,5 +1,5 @@
 // Stand-in for the DOTween tween library (DG.Tweening): alpha fades of UI graphics with an ease, a
-// delay and a completion callback, moved frame by frame by EngineLoop.
+// delay and a completion callback, moved frame by frame by EngineLoop, and their kill.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,7 +16,7 @@ namespace DG.Tweening
 
     public class Tweener
     {
-        private readonly Graphic _target;
+        internal readonly Graphic Target;
         private readonly float _endValue, _duration, _createdAt = Time.timeSinceLevelLoad;
         private float _startValue, _delay;
         private bool _started;
@@ -25,7 +25,7 @@ namespace DG.Tweening
 
         internal Tweener(Graphic target, float endValue, float duration)
         {
-            _target = target;
+            Target = target;
             _endValue = endValue;
             _duration = duration;
         }
@@ -59,14 +59,14 @@ namespace DG.Tweening
                 return false;
             if (!_started)
             {
-                _startValue = _target.color.a;
+                _startValue = Target.color.a;
                 _started = true;
             }
             var t = Math.Min(1, elapsed / _duration);
             var eased = _ease == Ease.InSine ? 1 - Math.Cos(t * Math.PI / 2) : Math.Sin(t * Math.PI / 2);
-            var color = _target.color;
+            var color = Target.color;
             color.a = (float)(_startValue + (_endValue - _startValue) * eased);
-            _target.color = color;
+            Target.color = color;
             if (t < 1)
                 return false;
             _onComplete?.Invoke();
@@ -82,5 +82,8 @@ namespace DG.Tweening
             DOTween.Tweens.Add(tween);
             return tween;
         }
+
+        /// <summary>Stops the target's tweens where they are, without completing them.</summary>
+        public static void DOKill(this Component target) => DOTween.Tweens.RemoveAll(tween => tween.Target == target);
     }
 }

@@ -109,19 +109,33 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeSinceLevelLoad { get; internal set; }
+        // Unlike the game's time, real time also runs while the player is away in another app.
+        public static float realtimeSinceStartup { get; internal set; }
     }
 
     public enum SystemLanguage { English, Chinese, ChineseSimplified, ChineseTraditional }
 
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-    /// <summary>The device: its language and connection are set by the host.</summary>
+    /// <summary>
+    /// The device: its language, connection and installed apps are set by the host. Opening the URL
+    /// of an installed app leaves the game; its next frame runs when the player comes back,
+    /// AppVisitSeconds of real time later.
+    /// </summary>
     public static class Application
     {
+        public const float AppVisitSeconds = 10;
+
         public static SystemLanguage systemLanguage { get; set; }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static List<string> installedAppSchemes { get; set; } = new List<string>();
+        internal static bool inOtherApp;
 
-        public static void OpenURL(string url) => Console.WriteLine("open URL " + url);
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("open URL " + url);
+            inOtherApp |= installedAppSchemes.Contains(url.Split(':')[0]);
+        }
     }
 
     /// <summary>Loads an asset, stored as JSON, from the Resources folder beside the program.</summary>
@@ -162,6 +176,8 @@ namespace UnityEngine
             for (var frames = (int)Math.Round(seconds / FrameSeconds); frames > 0; frames--)
             {
                 Time.timeSinceLevelLoad = ++_frame * FrameSeconds;
+                Time.realtimeSinceStartup += FrameSeconds + (Application.inOtherApp ? Application.AppVisitSeconds : 0);
+                Application.inOtherApp = false;
                 Send("Update");
                 foreach (var coroutine in Coroutines.Where(c => c.resumeAt <= Time.timeSinceLevelLoad + Margin).ToList())
                 {

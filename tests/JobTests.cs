@@ -46,12 +46,14 @@ public class JobTests
         Assert.Equal("ChineseSimpFont", title.font.name);
     }
 
-    [Fact]
-    public void SocialButtonOpensTheInstagramAppThenTheWebPage()
+    [Theory]
+    [InlineData("", "open URL https://www.instagram.com/examplestudio/\n")]
+    [InlineData("--apps instagram", "")]
+    public void SocialButtonOpensTheInstagramAppElseTheWebPage(string options, string webPage)
     {
-        Start("");
-        Assert.Contains("vibrate medium\nopen URL instagram://user?username=examplestudio\nopen URL https://www.instagram.com/examplestudio/\n",
-            Do("show credits true", "tap SocialMediaButton"));
+        Start(options);
+        Assert.EndsWith("vibrate medium\nopen URL instagram://user?username=examplestudio\n", Do("show credits true", "tap SocialMediaButton"));
+        Assert.Equal("> wait 0.1\n" + webPage, Do("wait 0.1"));
     }
 
     [Theory]
@@ -82,6 +84,9 @@ public class JobTests
         Assert.True(_scene.Credits.Panel.activeSelf);
         Do("wait 1");
         Assert.False(_scene.Credits.Panel.activeSelf);
+
+        Do("show credits true", "wait 1", "hide credits", "wait 1", "show credits true", "wait 2");
+        Assert.True(_scene.Credits.Panel.activeSelf);
     }
 
     [Fact]
@@ -191,6 +196,9 @@ public class JobTests
         Assert.Contains("vibrate medium", Do("show support", "wait 1.2", "tap NoLoveButton", "wait 1.2"));
         Assert.False(_scene.Support.Panel.activeSelf);
         Assert.Equal("Thank you! Let's go on together.", _scene.Level.DialogueText.text);
+
+        Do("show support", "wait 1.2", "tap NoLoveButton", "wait 0.5", "show support", "wait 1.2");
+        Assert.True(_scene.Support.Panel.activeSelf);
     }
 
     [Theory]
