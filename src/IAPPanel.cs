@@ -522,11 +522,11 @@ public class IAPPanel : MonoBehaviour {
 
         HidePanel(() =>
         {
-            StartCoroutine(PlayGenerousGreatLoveEffect());
+            StartCoroutine(PlayPurchaseGenerousLoveEffect());
         });
     }
 
-    private IEnumerator PlayGenerousGreatLoveEffect()
+    private IEnumerator PlayPurchaseGenerousLoveEffect()
     {
         GenerousLoveParticle.SetActive(false);
         GenerousLoveParticle.SetActive(true);
